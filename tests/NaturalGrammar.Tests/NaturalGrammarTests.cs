@@ -13,11 +13,13 @@ namespace NaturalGrammar.Tests
 
         private class ListLogger : ILogger
         {
-            public List<string> Messages = new List<string>();
+            private List<string> _messages = new List<string>();
+
+            public List<string> Messages { get { return _messages; } }
 
             public void Write(string s)
             {
-                Messages.Add(s);
+                _messages.Add(s);
             }
         }
 
