@@ -155,6 +155,17 @@ namespace NaturalGrammar.Tests
             result = Parse(grammar, "dog meows").Result;
             Assert.Equal(new List<string> { "meows 1 1" }, Names(result.UnknownTerminals));
             Assert.Empty(result.StartSymbolsUsed);
+
+            grammar = new Grammar(new ListLogger());
+            Rule noun = new Rule();
+            noun.LeftSide = new Nonterminal("$Noun");
+            noun.RightSide.Add(new Terminal("dog"));
+            grammar.Add(noun);
+            Rule sentence = new Rule();
+            sentence.LeftSide = new Nonterminal("$s");
+            sentence.RightSide.Add(new Nonterminal("$Noun"));
+            grammar.Add(sentence);
+            Assert.Contains("$s 0 0", Names(Parse(grammar, "dog").AllSymbols));
         }
 
         [Fact]

@@ -272,7 +272,7 @@ namespace NaturalGrammar
         private IEnumerable<Symbol> FindAllAdjacentSymbols(string symbolName, int oldIdxTo)
         {
             List<Symbol> all;
-            if (!_dictionarySymbols.TryGetValue(symbolName, out all))
+            if (!_dictionarySymbols.TryGetValue(symbolName.ToLower(), out all))
                 yield break;
 
             int n = all.Count;
