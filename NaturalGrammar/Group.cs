@@ -23,15 +23,15 @@ namespace NaturalGrammar
             // annotation could be: precondition -> annotation or just annotation
             Annotation annotation = new Annotation();
             
-            string[] dd = line.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);       // split into sections
+            string[] sections = line.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);       // split into sections
             
-            if (dd.Length == 1)                 // no precondition
-                annotation.Conclusion = dd[0];
-            else if (dd.Length == 3)            // with precondition
+            if (sections.Length == 1)                 // no precondition
+                annotation.Conclusion = sections[0];
+            else if (sections.Length == 3)            // with precondition
             {
-                annotation.Condition = dd[0];
-                annotation.Conclusion = dd[2];
-                if (dd[1] != "->")
+                annotation.Condition = sections[0];
+                annotation.Conclusion = sections[2];
+                if (sections[1] != "->")
                 { /* Error */ }
             }
             else

@@ -17,11 +17,11 @@ namespace NaturalGrammar
             sentence = sentence.Replace('\t', ' ');
             sentence = " " + sentence + " ";    // safety spaces
 
-            List<string> list = Split2(sentence);
+            List<string> list = SplitIntoWords(sentence);
             return list;
         }
 
-        private List<string> Split2(string sentence)
+        private List<string> SplitIntoWords(string sentence)
         {
             List<string> list = new List<string>();
             StringBuilder sb = new StringBuilder();

@@ -26,33 +26,33 @@ namespace NaturalGrammar
 
         public void LoadFromFile(string databasePath)
         {
-            string[] lines;
+            string[] allLines;
             try
             {
-                lines = File.ReadAllLines(Path.Combine(databasePath, "StartSymbolsAll.txt"), Encoding.UTF8);
+                allLines = File.ReadAllLines(Path.Combine(databasePath, "StartSymbolsAll.txt"), Encoding.UTF8);
             }
             catch (FileNotFoundException e)
             {
                 // File not found
                 string s = "File <" + e.FileName + "> not found.";
                 _logger.Write(s);
-                lines = new string[] { s };
+                allLines = new string[] { s };
             }
-            string[] lines2;
+            string[] activeLines;
             try
             {
-                lines2 = File.ReadAllLines(Path.Combine(databasePath, "StartSymbolsActive.txt"), Encoding.UTF8);
+                activeLines = File.ReadAllLines(Path.Combine(databasePath, "StartSymbolsActive.txt"), Encoding.UTF8);
             }
             catch (FileNotFoundException e)
             {
                 // File not found
                 string s = "File <" + e.FileName + "> not found.";
                 _logger.Write(s);
-                lines2 = new string[] { s };
+                activeLines = new string[] { s };
             }
 
-            _all = new List<string>(lines);
-            _active = new List<string>(lines2);
+            _all = new List<string>(allLines);
+            _active = new List<string>(activeLines);
             Normalize(_all);
             Normalize(_active);
 

@@ -15,7 +15,7 @@ namespace NaturalGrammar
         private Rule    _reasonRule;       // reason to introduce a this symbol is a grammar rule (Rule)
         private List<Symbol> _reasonRightSideOfRuleInstance;     // reason to introduce a this symbol is a grammar rule, rule can have more than 1 element in the right side because there can be more combinations as a reason
         
-        public string _bameWithPlace;
+        public string _nameWithPlace;
 
         public string Name
         {
