@@ -7,10 +7,10 @@ namespace NatLan5
 {
     public class ResultPresenter
     {
-        NaturalGrammar.ResultOfParsing _resultOfParsing = new NaturalGrammar.ResultOfParsing();
-        NaturalGrammar.Parser _parser = new NaturalGrammar.Parser();
+        ResultOfParsing _resultOfParsing = new ResultOfParsing();
+        Parser _parser = new Parser();
 
-        public ResultPresenter(NaturalGrammar.ResultOfParsing resultOfParsing, NaturalGrammar.Parser parser)
+        public ResultPresenter(ResultOfParsing resultOfParsing, Parser parser)
         {
             _resultOfParsing = resultOfParsing;
             _parser = parser;
@@ -31,7 +31,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = symbol.IdxFrom; idx <= symbol.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(symbol.NameWithPlace + "  " + sentence);
@@ -50,7 +50,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = symbol.IdxFrom; idx <= symbol.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(symbol.NameWithPlace + "  " + sentence);
@@ -69,7 +69,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = symbol.IdxFrom; idx <= symbol.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(symbol.NameWithPlace + "  " + sentence);
@@ -94,7 +94,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = symbol.IdxFrom; idx <= symbol.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(sentence + "   " + symbol.NameWithPlace);
@@ -114,7 +114,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = symbol.IdxFrom; idx <= symbol.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(symbol.NameWithPlace + "   " + sentence);
@@ -159,7 +159,7 @@ namespace NatLan5
                 sentence = "";
                 for (int idx = annotation.IdxFrom; idx <= annotation.IdxTo; idx++)
                 {
-                    sentence += ((Symbol)_parser.Sentence[idx]).Name + " ";
+                    sentence += _parser.Sentence[idx].Name + " ";
                 }
 
                 sb.AppendLine(annotation.NameWithPlace + "  " + sentence);

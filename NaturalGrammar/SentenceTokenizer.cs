@@ -17,8 +17,7 @@ namespace NaturalGrammar
             sentence = sentence.Replace('\t', ' ');
             sentence = " " + sentence + " ";    // safety spaces
 
-            List<string> list = SplitIntoWords(sentence);
-            return list;
+            return SplitIntoWords(sentence);
         }
 
         private List<string> SplitIntoWords(string sentence)
